@@ -106,7 +106,7 @@ public class WorldTime : MonoBehaviour {
 				lost = true;
 			} else if (pyramids.Count == 6 && !lost) {
 				GameObject yourwinobject = new GameObject();
-				ev_YouLose yourwinscript = (ev_YouLose)yourwinobject.AddComponent("ev_YouWin");
+				ev_YouWin yourwinscript = (ev_YouWin)yourwinobject.AddComponent("ev_YouWin");
 				yourwinscript.surviveDate = longcount.guiText.text;
 				lost = true;
 			}
