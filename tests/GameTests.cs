@@ -39,6 +39,16 @@ public class GameTests {
 
     static int Windows(string title) { return GUI.drawn.Count(line => line.StartsWith("Window") && line.EndsWith(": " + title)); }
 
+    // Later hours open no second window, and "New Game?" starts over with one pyramid and the clock at 0.
+    static void OnlyOneWindowThenANewGame() {
+        Play("wait 3", "look");
+        Assert.Single(GUI.drawn, line => line.StartsWith("Window"));
+        Play("press New Game?", "look");
+        Assert.DoesNotContain(GUI.drawn, line => line.StartsWith("Window"));
+        WorldTime fresh = (WorldTime)UnityEngine.Object.FindObjectOfType(typeof(WorldTime));
+        Assert.Equal((1, 0f), (fresh.pyramids.Count, fresh.thetime));
+    }
+
     [Fact]
     public void NewGameStartsPausedWithOnePyramidAndTheTutorial() {
         string screen = Play("look");
@@ -92,12 +102,7 @@ public class GameTests {
         Assert.Contains("A pyramid has been destroyed.", Play("wait 1", "look"));
         Assert.Contains("  Label (10, 135, 160x30): You built 1 pyramids.", GUI.drawn);
         Assert.Contains(GUI.drawn, line => line.StartsWith("  Label (10, 100, 160x50): You survived until \n13.0.0.0.0 - "));
-        Play("wait 5");
-        Assert.Equal(1, Windows("You Lose"));
-        Play("press New Game?", "look");
-        Assert.Equal(0, Windows("You Lose"));
-        WorldTime fresh = (WorldTime)UnityEngine.Object.FindObjectOfType(typeof(WorldTime));
-        Assert.Equal((1, 0f), (fresh.pyramids.Count, fresh.thetime));
+        OnlyOneWindowThenANewGame();
     }
 
     [Fact]
@@ -164,12 +169,7 @@ public class GameTests {
         Play("wait 1", "look");
         Assert.Equal(1, Windows("You Win"));
         Assert.Contains(GUI.drawn, line => line.StartsWith("  Label (10, 100, 160x50): You played until \n13.0.0.0.0 - 01."));
-        Play("wait 3");
-        Assert.Equal(1, GUI.drawn.Count(line => line.StartsWith("Window")));
-        Play("press New Game?", "look");
-        Assert.Equal(0, Windows("You Win"));
-        WorldTime fresh = (WorldTime)UnityEngine.Object.FindObjectOfType(typeof(WorldTime));
-        Assert.Equal((1, 0f), (fresh.pyramids.Count, fresh.thetime));
+        OnlyOneWindowThenANewGame();
     }
 
     [Fact]

@@ -103,7 +103,7 @@ public class GameObject : Object {
 
     public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-    public Component AddComponent(Type type) {
+    internal Component AddComponent(Type type) {
         Component component = (Component)Activator.CreateInstance(type);
         component.gameObject = this;
         components.Add(component);
