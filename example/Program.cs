@@ -8,9 +8,11 @@ using System.Text;
 using UnityEngine;
 
 public static class Program {
+    const string Help = "Commands: wait S, click N, press TEXT, drag DX DY, scroll N, look, quit";
+
     public static void Main() {
         Start();
-        Console.WriteLine("Commands: wait S, click N, press TEXT, drag DX DY, scroll N, look, quit");
+        Console.WriteLine(Help);
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit") {
             Console.Write(Command(line));
@@ -110,7 +112,7 @@ public static class Program {
             case "look":
                 return Look();
             default:
-                return "Commands: wait S, click N, press TEXT, drag DX DY, scroll N, look, quit\n";
+                return Help + "\n";
         }
         Application.RunFrame(0.1f);
         return "";

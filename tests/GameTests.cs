@@ -192,7 +192,7 @@ public class GameTests {
     public void TheBillboardFacesTheCamera() {
         Play("drag 3 2", "look");
         Transform billboard = Named("Billboard").transform;
-        Vector3 angles = billboard.transform.eulerAngles;
+        Vector3 angles = billboard.eulerAngles;
         float pitch = angles.x * Mathf.Deg2Rad, yaw = angles.y * Mathf.Deg2Rad;
         System.Numerics.Vector3 facing = new System.Numerics.Vector3(Mathf.Cos(pitch) * Mathf.Sin(yaw), -Mathf.Sin(pitch), Mathf.Cos(pitch) * Mathf.Cos(yaw));
         System.Numerics.Vector3 toCamera = System.Numerics.Vector3.Normalize((System.Numerics.Vector3)Camera.main.transform.position - billboard.position);
@@ -215,9 +215,11 @@ public class GameTests {
         Play("look");
         Assert.Equal(1, Windows("My Window"));
         Assert.Contains("  Label (10, 20, 160x20): Message!", GUI.drawn);
+        TextWriter error = System.Console.Error;
         StringWriter log = new StringWriter();
         System.Console.SetError(log);
         Play("press Hello World", "look");
+        System.Console.SetError(error);
         Assert.Equal(0, Windows("My Window"));
         Assert.Equal("Got a click in window 0", log.ToString().Trim());
     }
