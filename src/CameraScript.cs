@@ -16,7 +16,7 @@ public class CameraScript : MonoBehaviour {
         float mouseY = Input.GetAxisRaw("Mouse Y") * 5.0f;
         
         if (Input.GetMouseButton(1)) {
-            transform.Rotate(new Vector3(0, -mouseX, 0));
+            transform.Rotate(new Vector3(0, -mouseX, 0), Space.World);
             transform.Rotate(new Vector3(-mouseY, 0, 0));
             // theta and phi are in radians, but the clamps and the modulo below use degree-sized
             // limits.

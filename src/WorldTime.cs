@@ -338,7 +338,7 @@ public class WorldTime : MonoBehaviour {
 				}
 				
 				// STONE IMPROVE generator (mid, late)
-				if (resources.disease >= 2 && Random.value <= 0.01) {
+				if (resources.stonemasonry >= 2 && Random.value <= 0.01) {
 					
 					GameObject newstoreyevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
 					Event newstorey = (Event)newstoreyevent.GetComponent(typeof(Event));
@@ -349,7 +349,7 @@ public class WorldTime : MonoBehaviour {
 					newstorey.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
-				if (resources.disease >= 2 && Random.value <= 0.01) {
+				if (resources.stonemasonry >= 2 && Random.value <= 0.01) {
 					
 					GameObject newstrikehelpevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
 					Event newstrikehelp = (Event)newstrikehelpevent.GetComponent(typeof(Event));
@@ -360,7 +360,7 @@ public class WorldTime : MonoBehaviour {
 					newstrikehelp.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
-				if (resources.disease >= 2 && Random.value <= 0.01) {
+				if (resources.stonemasonry >= 2 && Random.value <= 0.01) {
 					
 					GameObject newadvancedevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
 					Event newadvanced = (Event)newadvancedevent.GetComponent(typeof(Event));

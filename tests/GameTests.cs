@@ -86,6 +86,19 @@ public class GameTests {
         Assert.Equal(9 + time.pyramids.Count, resources.organisation);
         Assert.True(resources.logistics > 1);
         Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(Event)));
+        // From stonemasonry 2, with no disease, stone improvements are offered too.
+        Event.TypeOfEvent[] improvements = { Event.TypeOfEvent.STONE_TRAIN, Event.TypeOfEvent.STONE_QUARRY, Event.TypeOfEvent.STONE_TRAPPED };
+        bool offered = false;
+        (resources.disease, resources.stonemasonry) = (0, 2);
+        for (int hour = 0; hour < 100 && !offered; hour++) {
+            time.thetime += 1;
+            Play("look");
+            foreach (Event marker in UnityEngine.Object.FindObjectsOfType(typeof(Event))) {
+                offered |= improvements.Contains(marker.type);
+                UnityEngine.Object.Destroy(marker.gameObject);
+            }
+        }
+        Assert.True(offered);
     }
 
     [Fact]
@@ -207,6 +220,9 @@ public class GameTests {
         Assert.Equal((0, 0, -2), Rounded(obj.transform.position));
         Play("drag 6 3");
         Assert.Equal((1, 0, -1.73f), Rounded(obj.transform.position));
+        // A second diagonal drag yaws about the world's vertical, so the view does not roll.
+        Play("drag 6 3");
+        Assert.Equal(0, obj.transform.eulerAngles.z, 3);
     }
 
     [Fact]

@@ -169,6 +169,10 @@ public class Transform : Component {
 
     public void Rotate(Vector3 eulers) { localRotation = localRotation * Euler(eulers); }
 
+    public void Rotate(Vector3 eulers, Space relativeTo) {
+        if (relativeTo == Space.World) rotation = Euler(eulers) * rotation; else Rotate(eulers);
+    }
+
     // Turns +z toward the target, with +y as close to worldUp as that allows.
     public void LookAt(Transform target, Vector3 worldUp) {
         N.Vector3 forward = N.Vector3.Normalize((N.Vector3)target.position - position);
@@ -188,6 +192,8 @@ public class Transform : Component {
         return (MathF.Round(radians / Mathf.Deg2Rad, 3) % 360 + 360) % 360;
     }
 }
+
+public enum Space { World, Self }
 
 public struct Vector3 {
     public float x, y, z;
