@@ -167,10 +167,8 @@ public class Transform : Component {
         set { rotation = Euler(value); }
     }
 
-    public void Rotate(Vector3 eulers) { localRotation = localRotation * Euler(eulers); }
-
-    public void Rotate(Vector3 eulers, Space relativeTo) {
-        if (relativeTo == Space.World) rotation = Euler(eulers) * rotation; else Rotate(eulers);
+    public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) {
+        if (relativeTo == Space.World) rotation = Euler(eulers) * rotation; else localRotation = localRotation * Euler(eulers);
     }
 
     // Turns +z toward the target, with +y as close to worldUp as that allows.
