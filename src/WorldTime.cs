@@ -105,9 +105,9 @@ public class WorldTime : MonoBehaviour {
 				youlosescript.maxPyramids = "" + maxPyramids;
 				lost = true;
 			} else if (pyramids.Count == 6 && !lost) {
-				GameObject yourwinobject = new GameObject();
-				ev_YouWin yourwinscript = (ev_YouWin)yourwinobject.AddComponent("ev_YouWin");
-				yourwinscript.surviveDate = longcount.guiText.text;
+				GameObject youwinobject = new GameObject();
+				ev_YouWin youwinscript = (ev_YouWin)youwinobject.AddComponent("ev_YouWin");
+				youwinscript.surviveDate = longcount.guiText.text;
 				lost = true;
 			}
 		
@@ -223,13 +223,13 @@ public class WorldTime : MonoBehaviour {
 				
 				if (resources.disease >= 3 && Random.value <= 0.01) {
 					
-					GameObject plaguespreadevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event plaguespread = (Event)plaguespreadevent.GetComponent(typeof(Event));
-					plaguespread.type = Event.TypeOfEvent.PLAGUE_WIDESPREAD;
+					GameObject widespreadevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
+					Event widespread = (Event)widespreadevent.GetComponent(typeof(Event));
+					widespread.type = Event.TypeOfEvent.PLAGUE_WIDESPREAD;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					plaguespread.phi = pyramidscript.phi + Random.Range(-45, 45);
-					plaguespread.theta = pyramidscript.theta + Random.Range(-45, 45);
+					widespread.phi = pyramidscript.phi + Random.Range(-45, 45);
+					widespread.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 				// PLAGUE IMPROVE generator
@@ -247,13 +247,13 @@ public class WorldTime : MonoBehaviour {
 				// RESISTANCE BEGIN generator
 				if (Random.value <= 0.02) {
 					
-					GameObject newbeginrebevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event newbeginreb = (Event)newbeginrebevent.GetComponent(typeof(Event));
-					newbeginreb.type = Event.TypeOfEvent.RES_OPENREBELLION;
+					GameObject newrebellionevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
+					Event newrebellion = (Event)newrebellionevent.GetComponent(typeof(Event));
+					newrebellion.type = Event.TypeOfEvent.RES_OPENREBELLION;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					newbeginreb.phi = pyramidscript.phi + Random.Range(-45, 45);
-					newbeginreb.theta = pyramidscript.theta + Random.Range(-45, 45);
+					newrebellion.phi = pyramidscript.phi + Random.Range(-45, 45);
+					newrebellion.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 				if (Random.value <= 0.02) {
@@ -270,105 +270,105 @@ public class WorldTime : MonoBehaviour {
 				// RESISTANCE generator (mid, late)
 				if (resources.resistance >= 2 && Random.value <= 0.01) {
 					
-					GameObject newattackevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event newrebeventreproj = (Event)newattackevent.GetComponent(typeof(Event));
-					newrebeventreproj.type = Event.TypeOfEvent.RES_RESISTANCEMEETING;
+					GameObject newmeetingevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
+					Event newmeeting = (Event)newmeetingevent.GetComponent(typeof(Event));
+					newmeeting.type = Event.TypeOfEvent.RES_RESISTANCEMEETING;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					newrebeventreproj.phi = pyramidscript.phi + Random.Range(-45, 45);
-					newrebeventreproj.theta = pyramidscript.theta + Random.Range(-45, 45);
+					newmeeting.phi = pyramidscript.phi + Random.Range(-45, 45);
+					newmeeting.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 				if (resources.resistance >= 2 && Random.value <= 0.01) {
 					
 					GameObject newattackevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event newrebevent = (Event)newattackevent.GetComponent(typeof(Event));
-					newrebevent.type = Event.TypeOfEvent.RES_RESISTANCEATTACK;
+					Event newattack = (Event)newattackevent.GetComponent(typeof(Event));
+					newattack.type = Event.TypeOfEvent.RES_RESISTANCEATTACK;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					newrebevent.phi = pyramidscript.phi + Random.Range(-45, 45);
-					newrebevent.theta = pyramidscript.theta + Random.Range(-45, 45);
+					newattack.phi = pyramidscript.phi + Random.Range(-45, 45);
+					newattack.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 				// REVOLT generator (late)
 				if (resources.resistance >= 3 && Random.value <= 0.03) {
 					
-					GameObject newedgeofabyssevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event newedgeofabyss = (Event)newedgeofabyssevent.GetComponent(typeof(Event));
-					newedgeofabyss.type = Event.TypeOfEvent.RES_COUP;
+					GameObject newcoupevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
+					Event newcoup = (Event)newcoupevent.GetComponent(typeof(Event));
+					newcoup.type = Event.TypeOfEvent.RES_COUP;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					newedgeofabyss.phi = pyramidscript.phi + Random.Range(-45, 45);
-					newedgeofabyss.theta = pyramidscript.theta + Random.Range(-45, 45);
+					newcoup.phi = pyramidscript.phi + Random.Range(-45, 45);
+					newcoup.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 				if (resources.resistance >= 3 && Random.value <= 0.03) {
 					
-					GameObject newrevolteevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event newrevolt = (Event)newrevolteevent.GetComponent(typeof(Event));
-					newrevolt.type = Event.TypeOfEvent.RES_ASSASSINATE;
+					GameObject newassassinateevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
+					Event newassassinate = (Event)newassassinateevent.GetComponent(typeof(Event));
+					newassassinate.type = Event.TypeOfEvent.RES_ASSASSINATE;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					newrevolt.phi = pyramidscript.phi + Random.Range(-45, 45);
-					newrevolt.theta = pyramidscript.theta + Random.Range(-45, 45);
+					newassassinate.phi = pyramidscript.phi + Random.Range(-45, 45);
+					newassassinate.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 				// This roll happens only when resistance is exactly 3.
 				if (resources.resistance == 3 && Random.value <= 0.03) {
 					
-					GameObject newupriseevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event newuprise = (Event)newupriseevent.GetComponent(typeof(Event));
-					newuprise.type = Event.TypeOfEvent.RES_CRUSH;
+					GameObject newcrushevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
+					Event newcrush = (Event)newcrushevent.GetComponent(typeof(Event));
+					newcrush.type = Event.TypeOfEvent.RES_CRUSH;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					newuprise.phi = pyramidscript.phi + Random.Range(-45, 45);
-					newuprise.theta = pyramidscript.theta + Random.Range(-45, 45);
+					newcrush.phi = pyramidscript.phi + Random.Range(-45, 45);
+					newcrush.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 				// STONE PROBLEM generator
 				if (Random.value <= 0.01) {
 					
-					GameObject newstrikeevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event newstrike = (Event)newstrikeevent.GetComponent(typeof(Event));
-					newstrike.type = Event.TypeOfEvent.STONE_PROBLEM;
+					GameObject newproblemevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
+					Event newproblem = (Event)newproblemevent.GetComponent(typeof(Event));
+					newproblem.type = Event.TypeOfEvent.STONE_PROBLEM;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					newstrike.phi = pyramidscript.phi + Random.Range(-45, 45);
-					newstrike.theta = pyramidscript.theta + Random.Range(-45, 45);
+					newproblem.phi = pyramidscript.phi + Random.Range(-45, 45);
+					newproblem.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 				// STONE IMPROVE generator (mid, late)
 				if (resources.stonemasonry >= 2 && Random.value <= 0.01) {
 					
-					GameObject newstoreyevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event newstorey = (Event)newstoreyevent.GetComponent(typeof(Event));
-					newstorey.type = Event.TypeOfEvent.STONE_QUARRY;
+					GameObject newquarryevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
+					Event newquarry = (Event)newquarryevent.GetComponent(typeof(Event));
+					newquarry.type = Event.TypeOfEvent.STONE_QUARRY;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					newstorey.phi = pyramidscript.phi + Random.Range(-45, 45);
-					newstorey.theta = pyramidscript.theta + Random.Range(-45, 45);
+					newquarry.phi = pyramidscript.phi + Random.Range(-45, 45);
+					newquarry.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 				if (resources.stonemasonry >= 2 && Random.value <= 0.01) {
 					
-					GameObject newstrikehelpevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event newstrikehelp = (Event)newstrikehelpevent.GetComponent(typeof(Event));
-					newstrikehelp.type = Event.TypeOfEvent.STONE_TRAPPED;
+					GameObject newtrappedevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
+					Event newtrapped = (Event)newtrappedevent.GetComponent(typeof(Event));
+					newtrapped.type = Event.TypeOfEvent.STONE_TRAPPED;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					newstrikehelp.phi = pyramidscript.phi + Random.Range(-45, 45);
-					newstrikehelp.theta = pyramidscript.theta + Random.Range(-45, 45);
+					newtrapped.phi = pyramidscript.phi + Random.Range(-45, 45);
+					newtrapped.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 				if (resources.stonemasonry >= 2 && Random.value <= 0.01) {
 					
-					GameObject newadvancedevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event newadvanced = (Event)newadvancedevent.GetComponent(typeof(Event));
-					newadvanced.type = Event.TypeOfEvent.STONE_TRAIN;
+					GameObject newtrainevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
+					Event newtrain = (Event)newtrainevent.GetComponent(typeof(Event));
+					newtrain.type = Event.TypeOfEvent.STONE_TRAIN;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					newadvanced.phi = pyramidscript.phi + Random.Range(-45, 45);
-					newadvanced.theta = pyramidscript.theta + Random.Range(-45, 45);
+					newtrain.phi = pyramidscript.phi + Random.Range(-45, 45);
+					newtrain.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 			} // foreach
