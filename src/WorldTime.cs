@@ -21,19 +21,19 @@ public class WorldTime : MonoBehaviour {
 	private int digit3;
 	private int digit4;
 	private int digit5;
-	private int lastday = 0;
+	private int lasthour = 0;
 	private int requisitiontime = 0;
 	
 	private int maxPyramids = 0;
 	
-	private bool lost = false;
+	private bool gameover = false;
 	
 	public List<GameObject> pyramids;
 	
 	private WorldResources resources;
 	
 	void Start () {
-		lost = false;
+		gameover = false;
 		resources = (WorldResources)GetComponent(typeof(WorldResources));
 		
 		GameObject pyramidobject = (GameObject)Instantiate(Resources.Load("Prefabs/Pyramid"));
@@ -46,9 +46,9 @@ public class WorldTime : MonoBehaviour {
 		pyramidtime = 3 * 24 + Random.Range(0, 7 * 24);
 		
 		gamespeed = 0;
-		lastday = 0;
-		// The first grant comes after the initial organisation value. After that, line 99
-		// recomputes organisation from the pyramid count.
+		lasthour = 0;
+		// The first grant comes after the initial organisation value. After that, the hourly
+		// tick recomputes organisation from the pyramid count.
 		requisitiontime = resources.organisation;
 		pyramids = new List<GameObject>();
 		pyramids.Add(pyramidobject);
@@ -69,14 +69,14 @@ public class WorldTime : MonoBehaviour {
 		}
 		
 
-		// temp is in days. For example, thetime = 1000 gives temp ≈ 41.67, so digit1 = 41 % 20 = 1
+		// A day is 24 hours. For example, thetime = 1000 gives days ≈ 41.67, so digit1 = 41 % 20 = 1
 		// and digit2 = (int)(40.67 / 20) % 18 = 2. The label then reads "13.0.0.2.1 - 16", because
 		// 1000 % 24 = 16.
-		float temp = thetime/24.0f;
-		digit1 = (int)temp % 20;
-		digit2 = (int)((temp - digit1) / 20) % 18;
-		digit3 = (int)((temp - digit1 - digit2) / 360) % 20;
-		digit4 = (int)((temp - digit1 - digit2 - digit3) / 7200) % 20;
+		float days = thetime/24.0f;
+		digit1 = (int)days % 20;
+		digit2 = (int)((days - digit1) / 20) % 18;
+		digit3 = (int)((days - digit1 - digit2) / 360) % 20;
+		digit4 = (int)((days - digit1 - digit2 - digit3) / 7200) % 20;
 		
 		// The leading "13" is fixed, and the last field is the hour of the day, padded to two
 		// digits.
@@ -87,7 +87,7 @@ public class WorldTime : MonoBehaviour {
 		
 		/** NEW HOUR EVENTS **/
 		
-		if ((int)thetime != lastday) {
+		if ((int)thetime != lasthour) {
 			
 			Debug.Log(pyramids.Count);
 			
@@ -96,19 +96,19 @@ public class WorldTime : MonoBehaviour {
 				maxPyramids = pyramids.Count;
 			}
 		
-			// The lost flag is set on both defeat and victory, so only one end-of-game object is
-			// ever created. Victory requires exactly 6 pyramids at an hour tick.
-			if (pyramids.Count == 0 && !lost){
+			// The gameover flag is set on both defeat and victory, so only one end-of-game object
+			// is ever created. Victory requires exactly 6 pyramids at an hour tick.
+			if (pyramids.Count == 0 && !gameover){
 				GameObject youloseobject = new GameObject();
 				ev_YouLose youlosescript = (ev_YouLose)youloseobject.AddComponent("ev_YouLose");
 				youlosescript.surviveDate = longcount.guiText.text;
 				youlosescript.maxPyramids = "" + maxPyramids;
-				lost = true;
-			} else if (pyramids.Count == 6 && !lost) {
+				gameover = true;
+			} else if (pyramids.Count == 6 && !gameover) {
 				GameObject youwinobject = new GameObject();
 				ev_YouWin youwinscript = (ev_YouWin)youwinobject.AddComponent("ev_YouWin");
 				youwinscript.surviveDate = longcount.guiText.text;
-				lost = true;
+				gameover = true;
 			}
 		
 			// Organisation is 9 + number of pyramids
@@ -375,10 +375,10 @@ public class WorldTime : MonoBehaviour {
 		
 		// Recording the hour after the loop ensures the block fires again only when the whole-hour
 		// value changes.
-		lastday = (int)thetime;
+		lasthour = (int)thetime;
 		} // hour changed
 	}
 	
-	void OnGui() {
+	void OnGUI() {
 	}
 }
