@@ -80,9 +80,9 @@ public class Event : MonoBehaviour {
         // Open window with two options
         GameObject go = new GameObject();
         // The string form of AddComponent; a typo in the name shows up only at runtime.
-        ev_Generic cw = (ev_Generic)go.AddComponent("ev_Generic");
+        ev_Generic window = (ev_Generic)go.AddComponent("ev_Generic");
         
-        cw.setParent(this);
+        window.setParent(this);
         
     }
     
@@ -104,14 +104,14 @@ public class Event : MonoBehaviour {
                         if (Random.value < 1 - 0.1*worldResources.stonemasonry) {
                             
                             
-                            GameObject g1 = (GameObject)Instantiate(Resources.Load("Prefabs/Pyramid"));
-                            Pyramid p1 = (Pyramid)g1.GetComponent(typeof(Pyramid));
+                            GameObject pyramidobject = (GameObject)Instantiate(Resources.Load("Prefabs/Pyramid"));
+                            Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
                             
-                            p1.phi = phi;
-                            p1.theta = theta;
+                            pyramidscript.phi = phi;
+                            pyramidscript.theta = theta;
                             // Pyramids are counted through worldTime.pyramids, so it must be added
                             // here to count.
-                            worldTime.pyramids.Add(g1);
+                            worldTime.pyramids.Add(pyramidobject);
                             ticker.newMessage("A new pyramid has been constructed.");
                         } else {
                             ticker.newMessage("The construction of a new pyramid has failed due to poor stonemasonry.");
