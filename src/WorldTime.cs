@@ -223,13 +223,13 @@ public class WorldTime : MonoBehaviour {
 				
 				if (resources.disease >= 3 && Random.value <= 0.01) {
 					
-					GameObject widespreadevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
-					Event widespread = (Event)widespreadevent.GetComponent(typeof(Event));
-					widespread.type = Event.TypeOfEvent.PLAGUE_WIDESPREAD;
+					GameObject plaguespreadevent = (GameObject)Instantiate(Resources.Load("Prefabs/Event"));
+					Event plaguespread = (Event)plaguespreadevent.GetComponent(typeof(Event));
+					plaguespread.type = Event.TypeOfEvent.PLAGUE_WIDESPREAD;
 					Pyramid pyramidscript = (Pyramid)pyramidobject.GetComponent(typeof(Pyramid));
 					
-					widespread.phi = pyramidscript.phi + Random.Range(-45, 45);
-					widespread.theta = pyramidscript.theta + Random.Range(-45, 45);
+					plaguespread.phi = pyramidscript.phi + Random.Range(-45, 45);
+					plaguespread.theta = pyramidscript.theta + Random.Range(-45, 45);
 				}
 				
 				// PLAGUE IMPROVE generator
@@ -379,6 +379,6 @@ public class WorldTime : MonoBehaviour {
 		} // hour changed
 	}
 	
-	void OnGUI() {
+	void OnGui() {
 	}
 }
